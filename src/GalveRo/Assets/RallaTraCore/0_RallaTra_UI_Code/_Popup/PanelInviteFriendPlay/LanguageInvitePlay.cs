@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class LanguageInvitePlay : MonoBehaviour {
+
+    #region Variable
+    public UILabel labelUserName;
+    public UILabel labelGold;
+    public UILabel labelLevel;
+    public UILabel labelRank;
+    public UILabel labelSlected;
+    public UILabel labelButtonInvite;
+    public UILabel labelSelectAll;
+    #endregion
+
+    #region UnityFunction
+    void Start()
+    {
+        InitTextInvitePlay(GlobalVariable.Instance.indexLanguage);
+    }
+    #endregion
+
+    #region Init Function
+    void InitTextInvitePlay(int indexLanguage)
+    {
+        labelUserName.text = DefineLanguage.FriendAccName[indexLanguage];
+        labelGold.text = DefineLanguage.FriendTotalMoney[indexLanguage];
+        labelLevel.text = DefineLanguage.FriendRank[indexLanguage];
+        labelRank.text = DefineLanguage.FriendLevel[indexLanguage];
+        labelSlected.text = DefineLanguage.FriendSelected[indexLanguage];
+        labelButtonInvite.text = DefineLanguage.FriendInviteLower[indexLanguage];
+        labelSelectAll.text = DefineLanguage.FriendSelectedAll[indexLanguage];
+    }
+    #endregion
+}
