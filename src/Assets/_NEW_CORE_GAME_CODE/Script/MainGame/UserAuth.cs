@@ -13,7 +13,7 @@ using UnityEngine.SceneManagement;
 public class UserAuth : MonoBehaviour, centersendmessageListener, loginListener, updateversionListener
 {
 
-    public enum LoginType {Guest,GStudio,Facebook};
+    public enum LoginType {Guest,GStudio,Facebook,ZalraVan = GStudio};
 
     private enum UserAuthState { Connecting, StartLogin, Login, ResetPassword, Register, Help, Intro };
 

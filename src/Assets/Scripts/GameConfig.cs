@@ -1,0 +1,4 @@
+public class GameConfig
+{
+    public static string pathAPI = "http://bida.oblerio.com/";
+}

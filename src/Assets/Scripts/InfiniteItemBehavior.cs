@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class InfiniteItemBehavior : MonoBehaviour
+{
+    public int itemDataIndex;
+    public int userId;
+}

@@ -1,0 +1,5 @@
+public enum Lucky_EffectType
+{
+    MONEY,
+    DIAMOND
+}

@@ -1,0 +1,5 @@
+public enum MailBox
+{
+    SUPPORT = 1,
+    ADS
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SkinnyCache : MonoBehaviour
+{
+    public Sprite[] skinies;
+}

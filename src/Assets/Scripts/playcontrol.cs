@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class playcontrol : MonoBehaviour
+{
+    public static bool isupdatemoneyme;
+}
