@@ -130,6 +130,7 @@ public static class Scenes
             {
                 lucky.cueCache.skinies[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
             }
+            Hide(lucky.blocker);
             Add<TutorialBida>("TutorialBida");
         });
         Host.RegisterScene("Shop", () =>

@@ -42,16 +42,16 @@ namespace UnityEngine
                 Time.now += Time.deltaTime;
                 down = pressed;
                 pressed = new HashSet<KeyCode>();
-                List<Action> now;
-                lock (posts) { now = posts.ToList(); posts.Clear(); }
-                foreach (var action in now)
-                    try { action(); } catch (Exception e) { Console.Error.WriteLine(e); }
-
                 foreach (var b in Behaviours().Where(b => b.on && !b.started))
                 {
                     b.started = true;
                     if (Lifecycle(b, "Start") is IEnumerator routine) StartRoutine((MonoBehaviour)b, routine);
                 }
+                List<Action> now;
+                lock (posts) { now = posts.ToList(); posts.Clear(); }
+                foreach (var action in now)
+                    try { action(); } catch (Exception e) { Console.Error.WriteLine(e); }
+
                 foreach (var b in Behaviours()) if (b.on && b.started) Lifecycle(b, "Update");
                 foreach (var b in Behaviours()) if (b.on && b.started) Lifecycle(b, "FixedUpdate");
 

@@ -78,14 +78,21 @@ public class CommonFunction
     // read-mail keys, one a line, in the cache file
     public static bool checkKey(string key)
     {
-        string path = Path.Combine(Application.persistentDataPath, GlobalVariable.Instance.cacheMailFileName);
+        string path = FilePath(GlobalVariable.Instance.cacheMailFileName);
         return File.Exists(path) && Array.IndexOf(File.ReadAllLines(path), key) >= 0;
     }
 
     public static void saveKeyToFile(string key, string fileName, int userId)
     {
         if (!checkKey(key))
-            File.AppendAllText(Path.Combine(Application.persistentDataPath, fileName), key + "\n");
+            File.AppendAllText(FilePath(fileName), key + "\n");
+    }
+
+    // a file under persistentDataPath
+    private static string FilePath(string fileName)
+    {
+        Directory.CreateDirectory(Application.persistentDataPath);
+        return Path.Combine(Application.persistentDataPath, fileName);
     }
 
     public static string GetTextureNameFromUrl(string url)
@@ -100,7 +107,7 @@ public class CommonFunction
 
     public static Texture2D GetImageFromResouce(string fileName)
     {
-        string path = Path.Combine(Application.persistentDataPath, fileName);
+        string path = FilePath(fileName);
         if (!File.Exists(path)) return null;
         Texture2D texture = new Texture2D(2, 2);
         texture.LoadImage(File.ReadAllBytes(path));
@@ -110,12 +117,12 @@ public class CommonFunction
     public static void SaveImageToResource(Texture2D texture, string fileName)
     {
         if (texture == null) return;
-        File.WriteAllBytes(Path.Combine(Application.persistentDataPath, fileName), texture.EncodeToPNG());
+        File.WriteAllBytes(FilePath(fileName), texture.EncodeToPNG());
     }
 
     public static void DeleteFileFromResource(string fileName)
     {
-        File.Delete(Path.Combine(Application.persistentDataPath, fileName));
+        File.Delete(FilePath(fileName));
     }
 
     // Facebook picture of that player (no Facebook server: the API's avatar path)
@@ -144,18 +151,25 @@ public class CommonFunction
             sprite.sprite2D = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
     }
 
-    public static double CalculateTimeRemainingVip()
+    // seconds of VIP left (player.timevip: ms since 1970 UTC)
+    public static long CalculateTimeRemainingVip()
     {
-        return 0; // TODO
+        return (ShareNetWork.player.timevip - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) / 1000;
     }
 
+    // config PoolAPI keeps in "ConfigData": [{"type":1,"active":1}, ...]; 1 exchange, MailBox.ADS mailbox ads
     public static bool CheckConfigExChangeMailBoxAds(int type)
     {
-        return false; // TODO
+        JSONNode config = JSON.Parse(PlayerPrefs.GetString("ConfigData"));
+        for (int i = 0; config != null && i < config.Count; i++)
+            if (config[i]["type"].AsInt == type) return config[i]["active"].AsInt == 1;
+        return false;
     }
 
     public static void ConnectServer(string host, int port)
     {
-        ShareNetWork.session.ConnectUDP(true); // TODO
+        ShareNetWork.session.host = host;
+        ShareNetWork.session.port = port;
+        ShareNetWork.session.ConnectUDP(true);
     }
 }

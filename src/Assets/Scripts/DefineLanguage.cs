@@ -48,6 +48,8 @@ public class DefineLanguage
 
     // Notifications
     public static string[] NotifyAccountTitle = { "Lỗi tài khoản:", "Account error:" };
+    public static string[] NotifyUserNameLength = { "Tài khoản gồm 4-20 chữ, số hoặc _.", "Username must be 4-20 letters, digits or _." };
+    public static string[] NotifyPasswordLength = { "Mật khẩu gồm 6-30 ký tự.", "Password must be 6-30 characters." };
     public static string[] NotifyRePassWrong = { "Mật khẩu nhập lại không khớp.", "Passwords do not match." };
     public static string[] NotifyEmailBlank = { "Vui lòng nhập email.", "Please enter your email." };
     public static string[] NotifyWrongEmail = { "Email không hợp lệ.", "Invalid email." };

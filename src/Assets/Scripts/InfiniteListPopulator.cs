@@ -37,6 +37,7 @@ public class InfiniteListPopulator : MonoBehaviour
         for (int i = 0; i < listItemsScrollView.Count; i++)
         {
             GameObject row = Instantiate(itemPrefab);
+            row.name = "" + i;
             row.transform.parent = table.transform;
             row.GetComponent<InfiniteItemBehavior>().itemDataIndex = i;
             if (scrollViewType == ScrollViewType.Tut)
@@ -99,24 +100,28 @@ public class InfiniteListPopulator : MonoBehaviour
                 Message(mail.sDelete.gameObject, "deleteContent");
                 break;
             case ScrollViewType.Gold:
-                // 0 icon, 1/0 price, 2/0 buy button "Buy-<sku>", 3/0 gold
-                row.transform.GetChild(1).GetChild(0).GetComponent<UILabel>().text = CommonFunction.FormatGold((long)node["gia"].AsDouble);
-                row.transform.GetChild(3).GetChild(0).GetComponent<UILabel>().text = CommonFunction.FormatGold((long)node["gold"].AsDouble);
-                GameObject buy = row.transform.GetChild(2).GetChild(0).gameObject;
-                buy.name = "Buy-" + node["sku"].Value;
-                Message(buy, "ReceiveMessageGold");
+                Child(Child(row.transform, 1, "Price"), 0, "lbPrice").GetComponent<UILabel>().text = CommonFunction.FormatGold((long)node["gia"].AsDouble);
+                Child(Child(row.transform, 3, "Gold"), 0, "lbGold").GetComponent<UILabel>().text = CommonFunction.FormatGold((long)node["gold"].AsDouble);
+                Message(Child(Child(row.transform, 2, "Buy"), 0, "Buy-" + node["sku"].Value).gameObject, "ReceiveMessageGold");
                 break;
             case ScrollViewType.InvitePlay:
-                // 0 name, 1 gold, 2 level, 3 toggle
                 row.GetComponent<InfiniteItemBehavior>().userId = node["userId"].AsInt;
-                row.transform.GetChild(0).GetComponent<UILabel>().text = node["name"].Value == "" ? "Player" + node["userId"].Value : node["name"].Value;
-                row.transform.GetChild(1).GetComponent<UILabel>().text = CommonFunction.FormatGold((long)node["money"].AsDouble);
-                row.transform.GetChild(2).GetComponent<UILabel>().text = "" + CommonFunction.GetLevel((long)node["xp"].AsDouble);
-                GameObject check = row.transform.GetChild(3).gameObject;
+                Child(row.transform, 0, "lbName").GetComponent<UILabel>().text = node["name"].Value == "" ? "Player" + node["userId"].Value : node["name"].Value;
+                Child(row.transform, 1, "lbGold").GetComponent<UILabel>().text = CommonFunction.FormatGold((long)node["money"].AsDouble);
+                Child(row.transform, 2, "lbLevel").GetComponent<UILabel>().text = "" + CommonFunction.GetLevel((long)node["xp"].AsDouble);
+                Transform check = Child(row.transform, 3, "checkBox");
                 check.GetComponent<UIToggle>().value = node["checked"].AsInt == 1;
-                Message(check, "CheckedUserId");
+                Message(check.gameObject, "CheckedUserId");
                 break;
         }
+    }
+
+    // the prefab's part at index, named as the prefab names it
+    Transform Child(Transform parent, int index, string name)
+    {
+        Transform child = parent.GetChild(index);
+        child.name = name;
+        return child;
     }
 
     void Message(GameObject button, string functionName)

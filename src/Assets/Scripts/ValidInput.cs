@@ -28,7 +28,7 @@ public class ValidInput
     {
         if (Regex.IsMatch(value, @"^\w{4,20}$"))
             return string.Empty;
-        return DefineLanguage.LoginPHUserName[GlobalVariable.Instance.indexLanguage];
+        return DefineLanguage.NotifyUserNameLength[GlobalVariable.Instance.indexLanguage];
     }
 
     // 6-30 characters
@@ -36,6 +36,6 @@ public class ValidInput
     {
         if (value.Length >= 6 && value.Length <= 30)
             return string.Empty;
-        return DefineLanguage.LoginPHPassword[GlobalVariable.Instance.indexLanguage];
+        return DefineLanguage.NotifyPasswordLength[GlobalVariable.Instance.indexLanguage];
     }
 }
