@@ -98,7 +98,7 @@ public static class Scenes
             Add<TutorialBida>("TutorialBida");
             PanelTutorial tutorial = menu.panelTutorial.AddComponent<PanelTutorial>();
             tutorial.tableTut.transform.parent = tutorial.scrollViewTut.transform;
-            Hide(menu.panelTutorial);
+            Hide(menu.panelTutorial, menu.menu2, menu.backButton);
             Add<MovingNotification>("MovingNotification");
             PublicPortal();
         });
@@ -112,6 +112,7 @@ public static class Scenes
                 ranking.buttonTop[i].transform.parent = ranking.transform;
             }
             Add<PanelLanguage_Ranking>("PanelLanguage_Ranking");
+            Hide(ranking.panelFriendDetail);
         });
         Host.RegisterScene("MailBox", () =>
         {
@@ -119,7 +120,7 @@ public static class Scenes
             mail.noti = mail.panelNoti.AddComponent<PanelNoti_MailBox>();
             mail.reward = mail.panelReward.AddComponent<PanelReward_MailBox>();
             mail.noti.scrview.GetComponent<InfiniteListPopulator>().table = mail.noti.table;
-            Hide(mail.panelNoti, mail.panelReward);
+            Hide(mail.panelNoti, mail.panelReward, mail.noti.openInfo.gameObject);
             Add<MailBox_Language>("MailBox_Language");
         });
         Host.RegisterScene("LuckyBox", () =>
@@ -166,6 +167,7 @@ public static class Scenes
         {
             PanelMenu menu = Add<PanelMenu>("PanelMenu");
             menu.talaPanel.AddComponent<PanelTala>();
+            menu.talaPanel.transform.parent = null; // a panel beside the menu, not inside it
             Hide(menu.talaPanel);
         });
     }

@@ -14,14 +14,19 @@ public class CommonFunction
         return value.ToString("#,0", CultureInfo.InvariantCulture).Replace(',', '.');
     }
 
-    // 1500 -> "1.5K", 2000000 -> "2M"
+    // 1500 -> "1.5K", 2000000 -> "2M"; cut (not rounded) to 2 decimals, so 999999 -> "999.99K", not "1000K"
     public static string ToShortString(long value)
     {
         long abs = Math.Abs(value);
-        if (abs >= 1000000000) return (value / 1e9).ToString("0.##", CultureInfo.InvariantCulture) + "B";
-        if (abs >= 1000000) return (value / 1e6).ToString("0.##", CultureInfo.InvariantCulture) + "M";
-        if (abs >= 1000) return (value / 1e3).ToString("0.##", CultureInfo.InvariantCulture) + "K";
+        if (abs >= 1000000000) return Short(value, 1000000000, "B");
+        if (abs >= 1000000) return Short(value, 1000000, "M");
+        if (abs >= 1000) return Short(value, 1000, "K");
         return value.ToString();
+    }
+
+    static string Short(long value, long unit, string suffix)
+    {
+        return (value / (unit / 100) / 100m).ToString("0.##", CultureInfo.InvariantCulture) + suffix;
     }
 
     // server time (ms since 1970 UTC) as local time
