@@ -117,6 +117,8 @@ public static class Scenes
         Host.RegisterScene("MailBox", () =>
         {
             PanelPublic_MailBox mail = Add<PanelPublic_MailBox>("MailBox");
+            GameObject.Destroy(mail.noti.gameObject);
+            GameObject.Destroy(mail.reward.gameObject);
             mail.noti = mail.panelNoti.AddComponent<PanelNoti_MailBox>();
             mail.reward = mail.panelReward.AddComponent<PanelReward_MailBox>();
             mail.noti.scrview.GetComponent<InfiniteListPopulator>().table = mail.noti.table;

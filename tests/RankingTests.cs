@@ -38,6 +38,8 @@ public class RankingTests : GameTest
         Shows("table/0/lbTen", "Hùng Bida");
         Shows("table/0/lbTien", "9.500.000");
         Shows("table/3/lbTen", "Player4");
+        Assert.Contains("table/0/sHangO: sprite Rank (8)", Screen("sHangO"));
+        Assert.DoesNotContain("table/1/sHangO: sprite", Screen("sHangO"));
         Shows("lbPlayerRank", "12");
         Shows("lbPlayerName", "Player1");
         Shows("lbPlayerLevel", "2");

@@ -73,7 +73,7 @@ public class ScrollRankItem : MonoBehaviour
             sHang.MakePixelPerfect();
             lbHang.transform.localPosition = new Vector3(-1.1f, 0, 0);
         }
-        if(id>1)
+        if(id>0)
         {
             sHangO.spriteName = string.Empty;
         }
