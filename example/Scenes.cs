@@ -99,7 +99,9 @@ public static class Scenes
             PanelTutorial tutorial = menu.panelTutorial.AddComponent<PanelTutorial>();
             tutorial.tableTut.transform.parent = tutorial.scrollViewTut.transform;
             Hide(menu.panelTutorial, menu.menu2, menu.backButton);
-            Add<MovingNotification>("MovingNotification");
+            Hide(menu.menuPanel, menu.panelSetting, menu.panelResetPw, menu.panelChangeEmail, menu.panelChangePhone, menu.panelChat,
+                menu.chat.gameObject, menu.panelFacebook, menu.panelLogout, menu.dailyRewardBox, menu.panelDealsInfo, menu.dialogConfirmTutorial);
+            Hide(Add<MovingNotification>("MovingNotification").popupPanel.gameObject);
             PublicPortal();
         });
         Host.RegisterScene("Ranking", () =>

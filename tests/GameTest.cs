@@ -86,13 +86,49 @@ public abstract class GameTest
     protected static string Noti => string.Join("|", Host.Objects.SelectMany(o => o.GetComponents<NotiMessage>())
         .Where(n => n.lbMessage.gameObject.activeInHierarchy).Select(n => n.lbMessage.text));
 
-    // From the start: the Login scene connects, then the guest plays and reaches the menu.
-    protected static void PlayAsGuest()
+    // From the start: the Login scene connects and stores the settings the menu reads (the connecting panel's time).
+    protected static void StartLogin()
     {
         Load("Login");
-        Until(() => ShareNetWork.session.ireceiveudp == 3, "connection");
+        Until(() => ShareNetWork.session.ireceiveudp == 3 && PlayerPrefs.GetString("listInviteData") != "", "connection");
+    }
+
+    protected static void PlayAsGuest()
+    {
+        StartLogin();
         Tap("UserAuth.PlayNow");
+        ToMenu();
+    }
+
+    protected static void LogIn(string user, string password)
+    {
+        StartLogin();
+        Type("UserAuth.inputLoginUserName", user);
+        Type("UserAuth.inputLoginPassword", password);
+        Tap("UserAuth.LoginAccount");
+        ToMenu();
+    }
+
+    static void ToMenu()
+    {
         Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
         Frame(2);
+    }
+
+    // What the program prints while the action runs.
+    protected static string Printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
     }
 }

@@ -39,18 +39,13 @@ public class HelpTests : GameTest
             {
                 Assert.Contains("\"" + s + "\"", shown);
             }
-            StringWriter w = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(w);
-            try
+            string[] urls = Printed(() =>
             {
                 Tap("Help.CallMobile");
                 Tap("Help.CallMail");
                 Tap("Help.CallViber");
                 Tap("Help.CallWebsite");
-            }
-            finally { Console.SetOut(old); }
-            string[] urls = w.ToString().Split('\n');
+            }).Split('\n');
             Assert.Equal("OpenURL tel:19005678", urls[0]);
             Assert.Equal("OpenURL mailto:support@bida.local?subject=BIDA%20support&body=", urls[1]);
             Assert.StartsWith("OpenURL tel:", urls[2]);

@@ -8,13 +8,7 @@ public class InviteTests : GameTest
 {
     static void LogInAsAliceAndPlay()
     {
-        Load("Login");
-        Until(() => ShareNetWork.session.ireceiveudp == 3, "connection");
-        Tap("UserAuth.LoginPanel");
-        Type("UserAuth.inputLoginUserName", "alice01");
-        Type("UserAuth.inputLoginPassword", "alice123");
-        Tap("UserAuth.LoginAccount");
-        Until(() => Scene == "MenuGame", "menu");
+        LogIn("alice01", "alice123");
         Load("Gameplay");
     }
 

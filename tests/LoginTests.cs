@@ -29,14 +29,6 @@ public class LoginTests : GameTest
         Tap(form == "Login" ? "UserAuth.LoginAccount" : form == "Reset" ? "UserAuth.ResetPasswordAccount" : "UserAuth.RegisterAcount");
     }
 
-    static void LogInAsAlice()
-    {
-        Open();
-        Tap("UserAuth.LoginPanel");
-        Fill("Login", "alice01", "alice123");
-        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
-    }
-
     // The program started again on the same data folder (PlayerPrefs kept; statics, objects and server afresh).
     static void Restart()
     {
@@ -205,7 +197,10 @@ public class LoginTests : GameTest
     [Fact]
     public void NextStartLogsInByTheLastLoginType()
     {
-        LogInAsAlice();
+        Open();
+        Tap("UserAuth.LoginPanel");
+        Fill("Login", "alice01", "alice123");
+        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
         Assert.Equal("GStudio", PlayerPrefs.GetString("LoginTypeAuto"));
         Restart();
         Load("Login");
@@ -257,18 +252,7 @@ public class LoginTests : GameTest
         Tap("UserAuth.PlayNow");
         Until(() => Auth.dialogupdateversion.activeSelf, "update dialog");
         Assert.Equal("Login", Scene);
-        TextWriter console = Console.Out;
-        StringWriter printed = new StringWriter();
-        Console.SetOut(printed);
-        try
-        {
-            Tap("UserAuth.callupdateapp");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("OpenURL https://example.com/bida.apk", printed.ToString());
+        Assert.Contains("OpenURL https://example.com/bida.apk", Printed(() => Tap("UserAuth.callupdateapp")));
         Assert.False(Auth.dialogupdateversion.activeSelf);
     }
 }

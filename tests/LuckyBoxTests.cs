@@ -25,12 +25,7 @@ public class LuckyBoxTests : GameTest
         }
         else
         {
-            Load("Login");
-            Until(() => ShareNetWork.session.ireceiveudp == 3, "connection");
-            Type("UserAuth.inputLoginUserName", user);
-            Type("UserAuth.inputLoginPassword", password);
-            Tap("UserAuth.LoginAccount");
-            Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
+            LogIn(user, password);
         }
         PlayerPrefs.SetInt("TutorialStatus", 1);
         Tap("MenuGame.ButtonMenu12");

@@ -11,18 +11,6 @@ public class MenuTests : GameTest
 
     static MenuGame Menu => Find<MenuGame>();
 
-    static void LogIn(string user, string password)
-    {
-        Load("Login");
-        Until(() => ShareNetWork.session.ireceiveudp == 3, "connection");
-        Tap("UserAuth.LoginPanel");
-        Type("UserAuth.inputLoginUserName", user);
-        Type("UserAuth.inputLoginPassword", password);
-        Tap("UserAuth.LoginAccount");
-        Until(() => Scene == "MenuGame" && Menu != null, "menu");
-        Frame(2);
-    }
-
     // Taps without running a frame, so the next scene has not yet taken its screen id off the stack.
     static void TapAndLeave(string method)
     {
@@ -209,18 +197,7 @@ public class MenuTests : GameTest
     public void FanPageOpensItsAddress()
     {
         PlayAsGuest();
-        TextWriter console = Console.Out;
-        StringWriter printed = new StringWriter();
-        Console.SetOut(printed);
-        try
-        {
-            Tap("MenuGame.ButtonMenu13");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("OpenURL https://fanpage.example/gameclub/", printed.ToString());
+        Assert.Contains("OpenURL https://fanpage.example/gameclub/", Printed(() => Tap("MenuGame.ButtonMenu13")));
         Assert.Equal("MenuGame", Scene);
     }
 }

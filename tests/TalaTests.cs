@@ -4,15 +4,7 @@ using Xunit;
 
 public class TalaTests : GameTest
 {
-    static string Printed(params string[] taps)
-    {
-        StringWriter w = new StringWriter();
-        TextWriter old = Console.Out;
-        Console.SetOut(w);
-        try { foreach (string t in taps) Tap(t); }
-        finally { Console.SetOut(old); }
-        return w.ToString();
-    }
+    static string Printed(params string[] taps) => Printed(() => { foreach (string t in taps) Tap(t); });
 
     [Fact]
     public void MenuItemsPrintAndTaLaOpensItsPanel()
