@@ -125,13 +125,14 @@ public static class Program
         throw new ArgumentException("no active " + typeName);
     }
 
-    // A field of the component, then child indexes or names: "table/0/2".
+    // A field of the component (or the component's own object), then child indexes or names: "table/0/2".
     static GameObject Walk(Component from, string path)
     {
         string[] parts = path.Split('/');
-        object value = from.GetType().GetField(parts[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(from);
+        FieldInfo field = from.GetType().GetField(parts[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        object value = field == null ? from : field.GetValue(from);
         Transform at = value is GameObject obj ? obj.transform : ((Component)value).transform;
-        foreach (string part in parts.Skip(1))
+        foreach (string part in parts.Skip(field == null ? 0 : 1))
         {
             at = int.TryParse(part, out int index) ? at.GetChild(index) : Children(at).First(c => c.name == part);
         }
