@@ -78,6 +78,10 @@ namespace UnityEngine
             if (!received) Console.Error.WriteLine($"SendMessage {methodName} has no receiver on {name}!");
         }
 
+        // A component of that type; one without a parameterless constructor (e.g. Tutorial) is made without running one.
+        internal static Component Make(Type type) => (Component)(type.GetConstructor(Type.EmptyTypes) != null
+            ? Activator.CreateInstance(type) : RuntimeHelpers.GetUninitializedObject(type));
+
         internal void Attach(Component c)
         {
             c.gameObject = this;
@@ -89,8 +93,7 @@ namespace UnityEngine
         internal Component Add(Type type, HashSet<Type> filling)
         {
             if (type == typeof(Transform)) return transform;
-            var c = (Component)(type.GetConstructor(Type.EmptyTypes) != null
-                ? Activator.CreateInstance(type) : RuntimeHelpers.GetUninitializedObject(type));
+            var c = Make(type);
             Attach(c);
             filling.Add(type);
             foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))

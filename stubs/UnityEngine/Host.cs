@@ -221,9 +221,7 @@ namespace UnityEngine
             foreach (var c in source.components)
             {
                 if (c is Transform) continue;
-                var copy = (Component)(c.GetType().GetConstructor(Type.EmptyTypes) != null
-                    ? Activator.CreateInstance(c.GetType())
-                    : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(c.GetType()));
+                var copy = GameObject.Make(c.GetType());
                 go.Attach(copy);
                 map[c] = copy;
             }
