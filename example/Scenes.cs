@@ -151,6 +151,7 @@ public static class Scenes
             }
             Hide(shop.panelDialogBuy, shop.panelDialogBuySMS);
             Add<MessageGameplayControl>("MessageGameplayControl");
+            Add<ShopGame>("ShopGame");
         });
         Host.RegisterScene("Help", () =>
         {

@@ -135,6 +135,31 @@ public class LoginTests : GameTest
     }
 
     [Fact]
+    public void ARefusedRegistrationLeavesNoSuccessForTheNextLogIn()
+    {
+        Open();
+        Tap("UserAuth.RegisterPanel");
+        Fill("Register", "alice01", "secret1", "secret1", "other@example.com");
+        Until(() => Noti == "This user name is already taken", "the server's refusal");
+        Tap("UserAuth.LoginPanel");
+        Fill("Login", "lan03", "lan12345");
+        Until(() => Scene == "MenuGame" || Noti == Text(DefineLanguage.RegisterSuccess), "menu");
+        Assert.Equal("MenuGame", Scene);
+    }
+
+    [Fact]
+    public void NextStartAfterRegisteringLogsInWithTheNewAccount()
+    {
+        Open();
+        Tap("UserAuth.RegisterPanel");
+        Fill("Register", "newbie9", "secret1", "secret1", "newbie@example.com");
+        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
+        Restart();
+        Load("Login");
+        Until(() => Server.Log.Contains("callsendlogingstudio newbie9"), "automatic log-in");
+    }
+
+    [Fact]
     public void ResetsThePassword()
     {
         Open();

@@ -91,6 +91,7 @@ public class MenuSettingsTests : GameTest
         Frame();
         Assert.False(On(M.panelResetPw));
         Assert.Equal("", M.inputOldPw.value + M.inputNewPw.value + M.inputReNewPw.value);
+        Assert.Equal("alice@example.com", Me.email);
         // the old password no longer works
         Tap("MenuGame.ButtonPassword");
         Type("MenuGame.inputOldPw", "alice123");
@@ -99,6 +100,11 @@ public class MenuSettingsTests : GameTest
         Tap("MenuGame.ChangePassWord");
         Frame();
         Assert.True(On(M.panelResetPw));
+        // cancelled, the form no longer holds the back key
+        Tap("MenuGame.CancelChangePassWord");
+        PlayerPrefs.SetInt("TutorialStatus", 1);
+        Run("key Escape");
+        Assert.False(On(M.panelSetting));
     }
 
     [Fact]

@@ -67,6 +67,11 @@ public class RankingTests : GameTest
         Frame(1, 1f);
         Assert.Equal(left - TimeSpan.FromSeconds(1), Left());
 
+        // a list opened later counts from the server's new time
+        Frame(8, 1f);
+        Switch("callCaoThu", "20");
+        Until(() => Math.Abs((new DateTime(2098, 12, 31, 17, 0, 0) - DateTime.Now - Left()).TotalSeconds) < 3, "countdown on the clock");
+
         Switch("callNhietTinh", "150");
         Frame(3, 1f);
         Assert.DoesNotContain("lbTime", Screen("lbTime"));

@@ -30,6 +30,18 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void BackLeavesForWhereTheShopWasOpened()
+    {
+        Open();
+        Run("key Escape");
+        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
+        Load("LuckyBox");
+        Tap("PanelPublic_LuckyBox.callAddGold");
+        Tap("ShopGame.ButtonBack");
+        Assert.Equal("LuckyBox", Scene);
+    }
+
+    [Fact]
     public void FirstChannelShowsItsGoldPacks()
     {
         Open();

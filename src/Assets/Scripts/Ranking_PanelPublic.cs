@@ -184,6 +184,7 @@ public class Ranking_PanelPublic : MonoBehaviour
     private void OnDoneRequestNow(string result)
     {
         long.TryParse(result, out timeAtLoad);
+        runTime = 0;
     }
 
     private void OnErrorRequestNow()

@@ -792,6 +792,8 @@ public class UserAuth : MonoBehaviour, centersendmessageListener, loginListener,
         if (valid)
         {
             isRegister = true;
+            PlayerPrefs.SetString("UserName", inputRegUserName.value);
+            PlayerPrefs.SetString("Password", PlayerPrefs.GetInt("RememberPassword") == 0 ? inputRegPassword.value : string.Empty);
             panelLoading.StartLoading();
             if (ShareNetWork.session.ireceiveudp == 3)
             {
@@ -1131,6 +1133,7 @@ public class UserAuth : MonoBehaviour, centersendmessageListener, loginListener,
 
     public void exceptionlogin(string message)
     {
+        isRegister = false;
         isError = true;
         messageError = message;
     }

@@ -284,7 +284,8 @@ public class MenuGame : MonoBehaviour, soluongonlineListener, logoutListener, se
 
         if (isServerSuccess)
         {
-            ShareNetWork.player.email = inputEmail.value;
+            if (panelChangeEmail.activeSelf)
+                ShareNetWork.player.email = inputEmail.value;
             isServerSuccess = false;
             ClearChangePasswordDialog();
             ClearEmailDialog();
@@ -1385,6 +1386,7 @@ public class MenuGame : MonoBehaviour, soluongonlineListener, logoutListener, se
         SoundManager.instance.PlayEfxClicked();
         panelResetPw.SetActive(false);
         notiMessage.countTimeDeActiveNoti = -1;
+        isDialog = false;
     }
 
     private void ClearChangePasswordDialog()
