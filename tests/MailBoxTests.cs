@@ -21,7 +21,7 @@ public class MailBoxTests : GameTest
     [Fact]
     public void NoticesShowMarksAndOpeningOneKeepsItRead()
     {
-        PlayAsGuest();
+        LogIn("alice01", "alice123");
         OpenNotices(4);
         Shows("table/0/sHotNew", "sprite Mail_Box (3)");
         Shows("table/1/sHotNew", "sprite New");
@@ -46,7 +46,7 @@ public class MailBoxTests : GameTest
     [Fact]
     public void OnlySupportMailCanBeDeleted()
     {
-        PlayAsGuest();
+        LogIn("alice01", "alice123");
         OpenNotices(4);
         Tap("PanelNoti_MailBox.deleteContent", "table/1/sDelete");
         Assert.Equal(DefineLanguage.MailBoxCantDelete[0], Noti);

@@ -72,8 +72,8 @@ public class MenuTests : GameTest
     [Fact]
     public void UnreadCountDropsWhenANoticeIsRead()
     {
-        PlayAsGuest();
-        // 4 unread notices and 2 missions completed but not claimed
+        LogIn("alice01", "alice123");
+        // 4 unread notices (2 of them Alice's own) and 2 missions completed but not claimed
         Until(() => Menu.numMails.text == "6", "unread count");
         Assert.Equal("nut-hom-thu", Menu.numMails.transform.parent.GetComponent<UISprite>().spriteName);
         Tap("MenuGame.ShowMessageBox");

@@ -9,18 +9,18 @@ public class RankingTests : GameTest
 
     static void Shows(string path, string text) => Assert.Contains(path + ": label \"" + text + "\"", Screen(path));
 
-    // From the start to the menu's ranking button; waits for the rich list (its own row's score).
+    // From the start to the menu's ranking button; waits for the rich list (its own row's score: the guest's gold).
     static void Open()
     {
         PlayAsGuest();
         Tap("MenuGame.ButtonRank");
-        Until(() => Scene == "Ranking" && Ranking.lbPlayerMoney.text == "175.000", "rich list");
+        Until(() => Scene == "Ranking" && Ranking.lbPlayerMoney.text == "50.000", "rich list");
     }
 
-    static void Switch(string button, string ownScore)
+    static void Switch(string button, string firstScore)
     {
         Tap("Ranking_PanelPublic." + button);
-        Until(() => Ranking.lbPlayerMoney.text == ownScore, button);
+        Until(() => Screen("table/0/lbTien").Contains("\"" + firstScore + "\""), button);
     }
 
     static TimeSpan Left()
@@ -35,24 +35,24 @@ public class RankingTests : GameTest
         Open();
         Shows("lbTitleRank", DefineLanguage.RankingRich[0]);
         Shows("lbTitleScore", DefineLanguage.RankingTitleRich[0]);
-        Shows("table/0/lbTen", "Hùng Bida");
-        Shows("table/0/lbTien", "9.500.000");
-        Shows("table/3/lbTen", "Player4");
+        Shows("table/0/lbTen", "Minh Tú");
+        Shows("table/0/lbTien", "2.100.000");
+        Shows("table/4/lbTen", "Player4");
         Assert.Contains("table/0/sHangO: sprite Rank (8)", Screen("sHangO"));
         Assert.DoesNotContain("table/1/sHangO: sprite", Screen("sHangO"));
-        Shows("lbPlayerRank", "12");
-        Shows("lbPlayerName", "Player1");
-        Shows("lbPlayerLevel", "2");
+        // the guest is not listed: his place comes after the 4 rows richer than him
+        Shows("lbPlayerRank", "5");
+        Shows("lbPlayerName", "Player" + Me.userid);
+        Shows("lbPlayerLevel", "1");
 
-        Switch("callCaoThu", "20");
+        Switch("callCaoThu", "320");
         Shows("lbTitleRank", DefineLanguage.RankingMaster[0]);
         Shows("lbTitleScore", DefineLanguage.RankingTitleMaster[0]);
-        Shows("table/0/lbTien", "320");
+        Shows("lbPlayerMoney", "0");
 
-        Switch("callNhietTinh", "150");
+        Switch("callNhietTinh", "5.400");
         Shows("lbTitleRank", DefineLanguage.RankingOnlineTime[0]);
         Shows("lbTitleScore", DefineLanguage.RankingTitleOnlineTime[0]);
-        Shows("table/0/lbTien", "5.400");
         Assert.Equal(5, Ranking.scrview.GetComponent<InfiniteListPopulator>().table.transform.childCount);
     }
 
@@ -67,7 +67,7 @@ public class RankingTests : GameTest
         Frame(1, 1f);
         Assert.Equal(left - TimeSpan.FromSeconds(1), Left());
 
-        Switch("callNhietTinh", "150");
+        Switch("callNhietTinh", "5.400");
         Frame(3, 1f);
         Assert.DoesNotContain("lbTime", Screen("lbTime"));
         Assert.DoesNotContain("lbBonus", Screen("lbBonus"));
@@ -80,8 +80,8 @@ public class RankingTests : GameTest
         Assert.False(Ranking.panelFriendDetail.activeSelf);
         Tap("Ranking_PanelPublic.loadUserData", "scrview/table/1");
         Until(() => Ranking.panelFriendDetail.activeSelf, "detail");
-        Shows("infoAcc/lbName", "Lan Cơ Thủ");
-        Shows("infoAcc/lbGold", "82.000");
+        Shows("infoAcc/lbName", "Quốc Anh");
+        Shows("infoAcc/lbGold", "350.000");
     }
 
     [Fact]

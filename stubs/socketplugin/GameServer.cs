@@ -1,4 +1,5 @@
 // Stand-in for the game server (socketplugin): accounts from accounts.json; each call is answered next frame through the listener handed in.
+// Its state (accounts, missions claimed, mail deleted) is kept in the player's data folder (server.json) and read back at the next start.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,7 +12,7 @@ namespace socketplugin
 {
     public class GameServer
     {
-        class Account : Player
+        internal class Account : Player
         {
             public string username = "", password = "", device = "";
             public int room = -1; // the big room the player is in, -1 offline
@@ -23,6 +24,17 @@ namespace socketplugin
                 copy.liquangcao = new List<Quangcao>(liquangcao);
                 return copy;
             }
+
+            // 0 guest, 1 account, 2 Facebook
+            public byte Login() { return (byte)(nick != "" ? 2 : username != "" ? 1 : 0); }
+        }
+
+        // What lasts from one start to the next.
+        internal class State
+        {
+            public List<Account> accounts;
+            public HashSet<string> claimed = new HashSet<string>(); // userid/manv/dateid
+            public HashSet<string> deleted = new HashSet<string>(); // userid/mail id, as DeleteMail names them
         }
 
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip };
@@ -31,9 +43,10 @@ namespace socketplugin
         public List<string> Log { get; } = new List<string>();
 
         internal bool down;
-        readonly string dataDir;
+        readonly string dataDir, saved;
+        internal readonly State state;
         readonly List<Account> accounts;
-        readonly HashSet<string> claimed = new HashSet<string>();
+        readonly HashSet<string> claimed;
         readonly System.Random random = new System.Random();
         Account current;
         string updateLink;
@@ -44,7 +57,11 @@ namespace socketplugin
         GameServer(string dataDir)
         {
             this.dataDir = dataDir;
-            accounts = JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(Path.Combine(dataDir, "accounts.json")), options);
+            saved = Path.Combine(Application.persistentDataPath, "server.json");
+            state = File.Exists(saved) ? JsonSerializer.Deserialize<State>(File.ReadAllText(saved), options)
+                : new State { accounts = JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(Path.Combine(dataDir, "accounts.json")), options) };
+            accounts = state.accounts;
+            claimed = state.claimed;
         }
 
         public static GameServer Start(string dataDir)
@@ -65,8 +82,7 @@ namespace socketplugin
             }
             inviter = from;
             inviteBet = bet;
-            byte login = (byte)(from.nick != "" ? 2 : from.username != "" ? 1 : 0);
-            Push(() => listener.loimoi(from.userid, from.nick, login, from.name, bet, from.avatar));
+            Push(() => listener.loimoi(from.userid, from.nick, from.Login(), from.name, bet, from.avatar));
         }
 
         public void LockAccount(string message)
@@ -301,10 +317,23 @@ namespace socketplugin
         }
 
         // ---- helpers
+        // The state is saved after each answer; the API stand-in reads it from its own threads.
         void Call(string line, Action answer)
         {
             Log.Add(line);
-            Push(answer);
+            Push(() =>
+            {
+                lock (state)
+                {
+                    answer();
+                    Save();
+                }
+            });
+        }
+
+        internal void Save()
+        {
+            lock (state) File.WriteAllText(saved, JsonSerializer.Serialize(state, options));
         }
 
         // Answers reach the client next frame, only over a live connection.
