@@ -113,6 +113,21 @@ public class LoginTests : GameTest
     }
 
     [Fact]
+    public void ARegisteredAccountLogsInAfterARestart()
+    {
+        Open();
+        Tap("UserAuth.RegisterPanel");
+        Fill("Register", "newbie9", "secret1", "secret1", "newbie@example.com");
+        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
+        Tap("MenuGame.Setting");
+        Tap("MenuGame.ButtonZalraVanAcc");
+        Tap("MenuGame.AcceptLogOut");
+        Restart();
+        LogIn("newbie9", "secret1");
+        Assert.Equal("newbie9", Me.name);
+    }
+
+    [Fact]
     public void RegisterFormRefusals()
     {
         Open();

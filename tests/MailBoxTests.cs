@@ -12,10 +12,25 @@ public class MailBoxTests : GameTest
 
     static void Shows(string path, string text) => Assert.Contains(path + ": " + text, Screen(path));
 
+    static string Status(int row) => Rows.GetChild(row).GetComponent<ScrollRewardItem>().lbStatus.text;
+
     static void OpenNotices(int count)
     {
         Tap("MenuGame.ShowMessageBox");
         Until(() => Scene == "MailBox" && Box != null && Notices.table.transform.childCount == count, "notices");
+    }
+
+    static void OpenMissions()
+    {
+        Tap("MenuGame.ButtonAchiment");
+        Until(() => Scene == "MailBox" && Box != null && Rows.childCount == 5, "missions");
+    }
+
+    static void BackToMenu()
+    {
+        Tap("PanelPublic_MailBox.callBack");
+        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
+        Frame(2);
     }
 
     [Fact]
@@ -60,6 +75,18 @@ public class MailBoxTests : GameTest
     }
 
     [Fact]
+    public void ADeletedMailStaysDeleted()
+    {
+        LogIn("alice01", "alice123");
+        OpenNotices(4);
+        Tap("PanelNoti_MailBox.deleteContent", "table/3/sDelete");
+        Until(() => Notices.table.transform.childCount == 3, "deleted");
+        BackToMenu();
+        OpenNotices(3);
+        Assert.DoesNotContain("Hỗ trợ đổi mật khẩu", Screen("table"));
+    }
+
+    [Fact]
     public void MissionsListCompletedFirstAndPayOnce()
     {
         PlayAsGuest();
@@ -81,5 +108,20 @@ public class MailBoxTests : GameTest
         Tap("PanelReward_MailBox.getReward", "scrview/table/2/statusBoxCollider");
         Until(() => Noti != paid && Noti != "", "refusal");
         Assert.Equal(gold + 3000, Me.money);
+    }
+
+    [Fact]
+    public void AClaimedMissionStaysClaimed()
+    {
+        PlayAsGuest();
+        // 2 unread notices to everyone and 2 missions completed but not claimed
+        Until(() => Find<MenuGame>().numMails.text == "4", "unread count");
+        OpenMissions();
+        Tap("PanelReward_MailBox.getReward", "scrview/table/2/statusBoxCollider");
+        Until(() => Status(2) == DefineLanguage.MailBoxRewarded[0], "claimed");
+        BackToMenu();
+        Until(() => Find<MenuGame>().numMails.text == "3", "unread count after claiming");
+        OpenMissions();
+        Assert.Equal(2, Enumerable.Range(0, 5).Count(i => Status(i) == DefineLanguage.MailBoxRewarded[0]));
     }
 }

@@ -74,6 +74,20 @@ public class RankingTests : GameTest
     }
 
     [Fact]
+    public void OwnRowIsThePlayersListedRow()
+    {
+        LogIn("hung02", "hung1234");
+        Tap("MenuGame.ButtonRank");
+        Until(() => Scene == "Ranking" && Ranking.lbPlayerMoney.text == "150.000", "rich list");
+        Shows("lbPlayerRank", "3");
+        Shows("lbPlayerName", "Hùng Bida");
+        Shows("lbPlayerAchievemnt", "60");
+        Switch("callCaoThu", "320");
+        Shows("lbPlayerRank", "1");
+        Shows("lbPlayerMoney", "320");
+    }
+
+    [Fact]
     public void TappingARowShowsThatPlayersDetail()
     {
         Open();
