@@ -156,7 +156,8 @@ public class LoginTests : GameTest
         Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
         Restart();
         Load("Login");
-        Until(() => Server.Log.Contains("callsendlogingstudio newbie9"), "automatic log-in");
+        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "automatic log-in");
+        Assert.Equal("newbie9", Me.name);
     }
 
     [Fact]

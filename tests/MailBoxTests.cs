@@ -12,16 +12,31 @@ public class MailBoxTests : GameTest
 
     static void Shows(string path, string text) => Assert.Contains(path + ": " + text, Screen(path));
 
+    static string Status(int row) => Rows.GetChild(row).GetComponent<ScrollRewardItem>().lbStatus.text;
+
     static void OpenNotices(int count)
     {
         Tap("MenuGame.ShowMessageBox");
         Until(() => Scene == "MailBox" && Box != null && Notices.table.transform.childCount == count, "notices");
     }
 
+    static void OpenMissions()
+    {
+        Tap("MenuGame.ButtonAchiment");
+        Until(() => Scene == "MailBox" && Box != null && Rows.childCount == 5, "missions");
+    }
+
+    static void BackToMenu()
+    {
+        Tap("PanelPublic_MailBox.callBack");
+        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
+        Frame(2);
+    }
+
     [Fact]
     public void NoticesShowMarksAndOpeningOneKeepsItRead()
     {
-        PlayAsGuest();
+        LogIn("alice01", "alice123");
         OpenNotices(4);
         Shows("table/0/sHotNew", "sprite Mail_Box (3)");
         Shows("table/1/sHotNew", "sprite New");
@@ -46,7 +61,7 @@ public class MailBoxTests : GameTest
     [Fact]
     public void OnlySupportMailCanBeDeleted()
     {
-        PlayAsGuest();
+        LogIn("alice01", "alice123");
         OpenNotices(4);
         Tap("PanelNoti_MailBox.deleteContent", "table/1/sDelete");
         Assert.Equal(DefineLanguage.MailBoxCantDelete[0], Noti);
@@ -57,6 +72,18 @@ public class MailBoxTests : GameTest
         Assert.Equal(DefineLanguage.MailBoxDeleteSuccess[0], Noti);
         Assert.DoesNotContain("Hỗ trợ đổi mật khẩu", Screen("table"));
         Assert.Contains("Trả lời hỗ trợ", Screen("table"));
+    }
+
+    [Fact]
+    public void ADeletedMailStaysDeleted()
+    {
+        LogIn("alice01", "alice123");
+        OpenNotices(4);
+        Tap("PanelNoti_MailBox.deleteContent", "table/3/sDelete");
+        Until(() => Notices.table.transform.childCount == 3, "deleted");
+        BackToMenu();
+        OpenNotices(3);
+        Assert.DoesNotContain("Hỗ trợ đổi mật khẩu", Screen("table"));
     }
 
     [Fact]
@@ -81,5 +108,20 @@ public class MailBoxTests : GameTest
         Tap("PanelReward_MailBox.getReward", "scrview/table/2/statusBoxCollider");
         Until(() => Noti != paid && Noti != "", "refusal");
         Assert.Equal(gold + 3000, Me.money);
+    }
+
+    [Fact]
+    public void AClaimedMissionStaysClaimed()
+    {
+        PlayAsGuest();
+        // 2 unread notices to everyone and 2 missions completed but not claimed
+        Until(() => Find<MenuGame>().numMails.text == "4", "unread count");
+        OpenMissions();
+        Tap("PanelReward_MailBox.getReward", "scrview/table/2/statusBoxCollider");
+        Until(() => Status(2) == DefineLanguage.MailBoxRewarded[0], "claimed");
+        BackToMenu();
+        Until(() => Find<MenuGame>().numMails.text == "3", "unread count after claiming");
+        OpenMissions();
+        Assert.Equal(2, Enumerable.Range(0, 5).Count(i => Status(i) == DefineLanguage.MailBoxRewarded[0]));
     }
 }
