@@ -1,6 +1,8 @@
 // The host's part: what each scene file of the game would hold, built on the engine stand-in.
 using System;
 using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using socketplugin;
 using UnityEngine;
 
@@ -63,6 +65,19 @@ public static class Scenes
         return objects;
     }
 
+    // Puts the widgets of the owner's fields whose names match the pattern (from their start) inside the panel.
+    static void Into(GameObject panel, Component owner, string pattern)
+    {
+        foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            object widget = field.GetValue(owner);
+            if (Regex.IsMatch(field.Name, "^(" + pattern + ")") && (widget is GameObject || widget is Component))
+            {
+                (widget is GameObject obj ? obj.transform : ((Component)widget).transform).parent = panel.transform;
+            }
+        }
+    }
+
     static void PublicPortal()
     {
         PublicPortal portal = Add<PublicPortal>("PublicPortal");
@@ -76,17 +91,29 @@ public static class Scenes
         Host.RegisterScene("Login", () =>
         {
             UserAuth auth = Add<UserAuth>("UserAuth");
-            Add<Language>("Language");
+            Language language = Add<Language>("Language");
+            Into(auth.panelStartLogin, language, "startLogin");
+            Into(auth.panelLogin, language, "labelLogin");
+            Into(auth.panelLogin, auth, "inputLogin|checkboxLogin");
+            Into(auth.panelRegister, language, "labelReg|labelPHReg");
+            Into(auth.panelRegister, auth, "inputReg");
+            Into(auth.panelResetPassword, language, "labelResetPw");
+            Into(auth.panelResetPassword, auth, "inputResetPw");
+            Into(auth.dialogQuitGame, language, "labelDialog");
+            Into(auth.panelConnecting, auth, "connectingLoading");
+            auth.connectingLoading.gameObject.AddComponent<TextLoading>();
+            auth.dialogupdateversion.AddComponent<UILabel>().text = "Đã có phiên bản mới. Cập nhật ngay?";
             Hide(auth.dialogQuitGame, auth.dialogupdateversion);
         });
         Host.RegisterScene("MenuGame", () =>
         {
             MenuGame menu = Add<MenuGame>("MenuGame");
             menu.listButtonMenu2 = Blanks(4, menu.menu2.transform, "ButtonMenu2");
-            foreach (GameObject button in menu.listButtonMenu2)
+            for (int i = 0; i < 4; i++)
             {
-                Blanks(5, button.transform, "Part");
-                button.AddComponent<TweenRotation>();
+                // a card at rest hides its info side: part 3, or part 2 on the VIP card
+                Blanks(5, menu.listButtonMenu2[i].transform, "Part")[i == 3 ? 2 : 3].SetActive(false);
+                menu.listButtonMenu2[i].AddComponent<TweenRotation>();
             }
             menu.labelOnline = new UILabel[4];
             for (int i = 0; i < 4; i++)
@@ -95,6 +122,16 @@ public static class Scenes
                 menu.labelOnline[i].transform.parent = menu.transform;
             }
             menu.ItemCard = Blanks(7, menu.dailyRewardBox.transform, "ItemCard");
+            menu.labelMenu.text = "Menu";
+            Into(menu.panelSetting, menu, "settingScrollView");
+            Into(menu.settingScrollView.gameObject, menu, "itemChange|buttonSound|buttonAcc|checkedBoxShowInviDialog|phoneNumber|titleFacebookTutorial");
+            Into(menu.panelResetPw, menu, "input(Old|New|ReNew)Pw");
+            Into(menu.panelChangeEmail, menu, "currEmail|input(Email|PasswordEmail)");
+            Into(menu.panelChangePhone, menu, "currPhone|inputPhone");
+            Into(menu.panelDealsInfo, menu, "titleDeals|imgDeals");
+            Into(menu.dailyRewardBox, menu, "Title$|Button$|RewardButton");
+            Into(menu.buttonMessageTop, menu, "numMails$");
+            Into(menu.buttonMessageTop2, menu, "numMails2");
             Add<TutorialBida>("TutorialBida");
             PanelTutorial tutorial = menu.panelTutorial.AddComponent<PanelTutorial>();
             tutorial.tableTut.transform.parent = tutorial.scrollViewTut.transform;
@@ -113,7 +150,13 @@ public static class Scenes
                 ranking.buttonTop[i] = new GameObject("buttonTop" + i).AddComponent<UISprite>();
                 ranking.buttonTop[i].transform.parent = ranking.transform;
             }
-            Add<PanelLanguage_Ranking>("PanelLanguage_Ranking");
+            // a player's detail is the info panel's child 1 (after a blank child 0), holding InfoAcc
+            ranking.panelInfo.transform.GetChild(0);
+            ranking.panelFriendDetail.transform.parent = ranking.panelInfo.transform;
+            ranking.infoAcc.transform.parent = ranking.panelFriendDetail.transform;
+            PanelLanguage_Ranking language = Add<PanelLanguage_Ranking>("PanelLanguage_Ranking");
+            GameObject.Destroy(language.reward.gameObject);
+            language.reward = ranking.lbTitle;
             Hide(ranking.panelFriendDetail);
         });
         Host.RegisterScene("MailBox", () =>
@@ -135,6 +178,9 @@ public static class Scenes
             {
                 lucky.cueCache.skinies[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
             }
+            // the wheel, its labels and the spin button (the arrow), with the tutorial hint beside it as child 3
+            Into(lucky.mamObject, lucky, "wheelLabel|sVongQuay|sMuiTen");
+            lucky.mamObject.transform.GetChild(3).name = "tutorialHint";
             Hide(lucky.blocker);
             Add<TutorialBida>("TutorialBida");
         });
@@ -149,23 +195,34 @@ public static class Scenes
                 shop.buttonBuyGoldCard[i] = new GameObject("ButtonCard" + cards[i]);
                 shop.buttonBuyGoldCard[i].transform.parent = shop.tableGoldCard.transform;
             }
+            Into(shop.panelDialogBuy, shop, "titleDialogCard|inputCardNumber|inputSeriNumber");
+            Into(shop.panelDialogBuySMS, shop, "inputSMSNumber");
             Hide(shop.panelDialogBuy, shop.panelDialogBuySMS);
             Add<MessageGameplayControl>("MessageGameplayControl");
         });
         Host.RegisterScene("Help", () =>
         {
-            Add<Help>("Help");
-            Add<LanguageHelpIntro>("LanguageHelpIntro");
+            Help help = Add<Help>("Help");
+            LanguageHelpIntro language = Add<LanguageHelpIntro>("LanguageHelpIntro");
+            Into(help.panelHelp, language, "labelButton(Comment|Intro|HotlineHelp|Send)$|labelTitleHelp|labelPHChat");
+            Into(help.panelIntro, language, @"labelButton\w+Intro$|labelTitleIntro|label(Version|Date|Code|File|Language|Dev|Copy)");
+            Into(help.panelHotline, language, @"label\w*Hotline$|labelButtonCall");
+            Into(help.panelHotline, help, "groupHotLine");
         });
         Host.RegisterScene("Gameplay", () =>
         {
-            Add<InvitePlay>("InvitePlay");
-            Add<LanguageInvitePlay>("LanguageInvitePlay");
+            InvitePlay invite = Add<InvitePlay>("InvitePlay");
+            invite.scrollViewInVitePlay.GetComponent<InfiniteListPopulator>().shopObj = invite.gameObject;
+            Add<LanguageInvitePlay>("LanguageInvitePlay").transform.parent = invite.transform;
             PublicPortal();
         });
         foreach (string name in new[] { "ChonPhong", "InfoAcc", "Friend", "ChangeAwardP" })
         {
-            Host.RegisterScene(name, PublicPortal);
+            Host.RegisterScene(name, () =>
+            {
+                PublicPortal();
+                Add<NotiMessage>("NotiMessage");
+            });
         }
         Host.RegisterScene("Tala", () =>
         {

@@ -21,6 +21,16 @@ public class ConnectionTests : GameTest
     }
 
     [Fact]
+    public void SystemNoticeIsShownInChonPhong()
+    {
+        PlayAsGuest();
+        Load("ChonPhong");
+        Server.Notice("Maintenance at 22:00");
+        Frame(2);
+        Assert.Equal("Maintenance at 22:00", Noti);
+    }
+
+    [Fact]
     public void LostConnectionReconnects()
     {
         PlayAsGuest();

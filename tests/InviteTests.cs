@@ -14,11 +14,12 @@ public class InviteTests : GameTest
 
     static int Rows => Find<InvitePlay>().scrollViewInVitePlay.GetComponent<InfiniteListPopulator>().table.transform.childCount;
 
+    // A tap on the row's check box: it turns, and its button tells the list's owner.
     static void Tick(int row, bool on)
     {
-        string box = "scrollViewInVitePlay/table/" + row + "/3";
-        Type("InvitePlay." + box, on.ToString());
-        Tap("InvitePlay.CheckedUserId", box);
+        Type("InvitePlay.scrollViewInVitePlay/table/" + row + "/3", on.ToString());
+        Find<InvitePlay>().scrollViewInVitePlay.GetComponent<InfiniteListPopulator>().table.transform.GetChild(row).GetChild(3).SendMessage("OnClick");
+        Frame();
     }
 
     [Fact]

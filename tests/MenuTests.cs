@@ -61,11 +61,19 @@ public class MenuTests : GameTest
     {
         PlayAsGuest();
         Tap("MenuGame.ButtonMenu11");
-        string rooms = Screen("menu2");
+        // a card shows its rules once turned
+        Assert.DoesNotContain(DefineLanguage.Menu2ContentRoom[L], Screen("menu2"));
+        string rooms = "";
+        for (int card = 1; card <= 4; card++)
+        {
+            Tap("MenuGame.ButtonInfo2" + card);
+            Frame(1, 0.5f);
+            rooms += Screen("menu2");
+        }
         Assert.Contains(DefineLanguage.Menu2ContentRoom[L] + "Phòng Thường\\n" + DefineLanguage.Menu2ContentSoLaBai[L] + "3, 5", rooms);
         Assert.Contains(DefineLanguage.Menu2ContentMucCuoc[L] + "10K, 50K", rooms);
         Assert.Contains(DefineLanguage.Menu2ContentSoSeo[L] + "3, 5", rooms);
-        Assert.Contains(DefineLanguage.Menu2ContentRoom[L] + "Phòng VIP", Menu.listButtonMenu2[3].transform.GetChild(2).GetComponent<UILabel>().text);
+        Assert.Contains(DefineLanguage.Menu2ContentRoom[L] + "Phòng VIP", rooms);
         Assert.Contains(DefineLanguage.Menu2ContentMucCuoc[L] + "1M, 5M", rooms);
     }
 

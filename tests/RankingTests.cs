@@ -85,6 +85,17 @@ public class RankingTests : GameTest
     }
 
     [Fact]
+    public void ClosingAPlayersDetailHidesIt()
+    {
+        Open();
+        Tap("Ranking_PanelPublic.loadUserData", "scrview/table/1");
+        Until(() => Ranking.panelFriendDetail.activeSelf, "detail");
+        Tap("Ranking_PanelPublic.callClose");
+        Assert.False(Ranking.panelFriendDetail.activeSelf);
+        Assert.DoesNotContain("infoAcc/lbName", Screen("infoAcc"));
+    }
+
+    [Fact]
     public void BackReturnsToTheMenu()
     {
         Open();
