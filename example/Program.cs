@@ -16,8 +16,21 @@ public static class Program
     public static int Main(string[] args)
     {
         Scenes.Boot(Environment.GetEnvironmentVariable("GAME_DATA") ?? ".userdata/");
-        SceneManager.LoadScene(args.Length > 0 ? args[0] : "Login");
+        string first = args.Length > 0 ? args[0] : "Login";
+        SceneManager.LoadScene("Login");
         Host.Frame(FrameStep);
+        if (first != "Login")
+        {
+            // the game reaches the other scenes logged in: the device's guest plays now, then that scene loads
+            WaitFor(() => ShareNetWork.session.ireceiveudp == 3 && PlayerPrefs.GetString("listInviteData") != "");
+            Run("tap UserAuth.PlayNow");
+            WaitFor(() => SceneManager.GetActiveScene().name == "MenuGame");
+            if (first != "MenuGame")
+            {
+                SceneManager.LoadScene(first);
+                Host.Frame(FrameStep);
+            }
+        }
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -109,6 +122,15 @@ public static class Program
         }
     }
 
+    // Runs frames until the condition holds, for ten seconds at most.
+    static void WaitFor(Func<bool> condition)
+    {
+        for (int i = 0; i < 200 && !condition(); i++)
+        {
+            Wait(0.05f);
+        }
+    }
+
     static Component Find(string typeName)
     {
         foreach (GameObject obj in Host.Objects)
@@ -169,6 +191,8 @@ public static class Program
                 if (c is UISprite sprite && !string.IsNullOrEmpty(sprite.spriteName)) shown.Add("sprite " + sprite.spriteName);
                 if (c is UIInput input) shown.Add("input \"" + input.value + "\"");
                 if (c is UIToggle toggle) shown.Add("toggle " + toggle.value);
+                if (c is UISlider slider) shown.Add("slider " + slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                if (c is UI2DSprite image && image.sprite2D != null) shown.Add("image " + image.sprite2D.rect.width + "x" + image.sprite2D.rect.height);
             }
             string path = Path(obj.transform);
             if (shown.Count > 0 && (filter == null || (path + " " + string.Join(" ", shown)).Contains(filter, StringComparison.OrdinalIgnoreCase)))
