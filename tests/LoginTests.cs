@@ -100,7 +100,7 @@ public class LoginTests : GameTest
     }
 
     [Fact]
-    public void RegistersAndReachesTheMenu()
+    public void RegistersAndReachesTheMenuThenLogsInAgainAtTheNextStart()
     {
         Open();
         Tap("UserAuth.RegisterPanel");
@@ -110,6 +110,10 @@ public class LoginTests : GameTest
         Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
         Assert.Equal("newbie9", Me.name);
         Assert.Contains("callsendregistergstudio newbie9", Server.Log);
+        Restart();
+        Load("Login");
+        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "automatic log-in");
+        Assert.Equal("newbie9", Me.name);
     }
 
     [Fact]
@@ -132,32 +136,11 @@ public class LoginTests : GameTest
         Until(() => Noti == "This user name is already taken", "the server's refusal");
         Frame(1, 4f);
         Assert.Equal("Login", Scene);
-    }
-
-    [Fact]
-    public void ARefusedRegistrationLeavesNoSuccessForTheNextLogIn()
-    {
-        Open();
-        Tap("UserAuth.RegisterPanel");
-        Fill("Register", "alice01", "secret1", "secret1", "other@example.com");
-        Until(() => Noti == "This user name is already taken", "the server's refusal");
+        // the refused registration leaves no success message for the next log-in
         Tap("UserAuth.LoginPanel");
         Fill("Login", "lan03", "lan12345");
         Until(() => Scene == "MenuGame" || Noti == Text(DefineLanguage.RegisterSuccess), "menu");
         Assert.Equal("MenuGame", Scene);
-    }
-
-    [Fact]
-    public void NextStartAfterRegisteringLogsInWithTheNewAccount()
-    {
-        Open();
-        Tap("UserAuth.RegisterPanel");
-        Fill("Register", "newbie9", "secret1", "secret1", "newbie@example.com");
-        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "menu");
-        Restart();
-        Load("Login");
-        Until(() => Scene == "MenuGame" && Find<MenuGame>() != null, "automatic log-in");
-        Assert.Equal("newbie9", Me.name);
     }
 
     [Fact]
