@@ -46,7 +46,6 @@ namespace socketplugin
         readonly string dataDir, saved;
         internal readonly State state;
         readonly List<Account> accounts;
-        readonly HashSet<string> claimed;
         readonly System.Random random = new System.Random();
         Account current;
         string updateLink;
@@ -61,7 +60,6 @@ namespace socketplugin
             state = File.Exists(saved) ? JsonSerializer.Deserialize<State>(File.ReadAllText(saved), options)
                 : new State { accounts = JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(Path.Combine(dataDir, "accounts.json")), options) };
             accounts = state.accounts;
-            claimed = state.claimed;
         }
 
         public static GameServer Start(string dataDir)
@@ -264,7 +262,7 @@ namespace socketplugin
                     listener.exceptionnhanthuong("This mission is not completed yet");
                     return;
                 }
-                if (Num(m, "isreward") > 0 || Num(m, "trangthai") > 0 || !claimed.Add(current.userid + "/" + manv + "/" + dateid))
+                if (Num(m, "isreward") > 0 || Num(m, "trangthai") > 0 || !state.claimed.Add(current.userid + "/" + manv + "/" + dateid))
                 {
                     listener.exceptionnhanthuong("This reward has already been claimed");
                     return;
