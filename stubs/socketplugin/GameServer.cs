@@ -45,7 +45,6 @@ namespace socketplugin
         internal bool down;
         readonly string dataDir, saved;
         internal readonly State state;
-        readonly List<Account> accounts;
         readonly System.Random random = new System.Random();
         Account current;
         string updateLink;
@@ -59,7 +58,6 @@ namespace socketplugin
             saved = Path.Combine(Application.persistentDataPath, "server.json");
             state = File.Exists(saved) ? JsonSerializer.Deserialize<State>(File.ReadAllText(saved), options)
                 : new State { accounts = JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(Path.Combine(dataDir, "accounts.json")), options) };
-            accounts = state.accounts;
         }
 
         public static GameServer Start(string dataDir)
@@ -72,7 +70,7 @@ namespace socketplugin
         // ---- what the server does by itself
         public void Invite(int fromUserId, long bet)
         {
-            Account from = accounts.Find(a => a.userid == fromUserId);
+            Account from = state.accounts.Find(a => a.userid == fromUserId);
             langngheloimoiListener listener = inviteListener;
             if (from == null || listener == null)
             {
@@ -111,7 +109,7 @@ namespace socketplugin
         public void callsendloginguest(loginListener login, updateversionListener update, string device)
         {
             Call("callsendloginguest " + device, () => LogIn(login, update, null,
-                () => accounts.Find(a => a.device == device && a.username == "" && a.nick == "") ?? New(new Account { device = device })));
+                () => state.accounts.Find(a => a.device == device && a.username == "" && a.nick == "") ?? New(new Account { device = device })));
         }
 
         public void callsendlogingstudio(loginListener login, updateversionListener update, string device, string username, string password)
@@ -123,7 +121,7 @@ namespace socketplugin
         public void callsendloginfacebook(loginListener login, updateversionListener update, string device, string nick, string name)
         {
             Call("callsendloginfacebook " + nick, () => LogIn(login, update, null,
-                () => accounts.Find(a => a.nick == nick) ?? New(new Account { nick = nick, name = name })));
+                () => state.accounts.Find(a => a.nick == nick) ?? New(new Account { nick = nick, name = name })));
         }
 
         public void callsendregistergstudio(loginListener login, updateversionListener update, string device, string username, string password, string email)
@@ -169,13 +167,13 @@ namespace socketplugin
         // ---- rooms and invitations
         public void callsoluongonline(soluongonlineListener listener)
         {
-            Call("callsoluongonline", () => listener.donesoluongonline(Enumerable.Range(0, 4).Select(r => accounts.Count(a => a.room == r)).ToArray()));
+            Call("callsoluongonline", () => listener.donesoluongonline(Enumerable.Range(0, 4).Select(r => state.accounts.Count(a => a.room == r)).ToArray()));
         }
 
         public void calldanhsachuserngoaiphongcho()
         {
             Call("calldanhsachuserngoaiphongcho", () => ShareNetWork.session.itsMessenger.danhsach?.donelaydanhsach(
-                string.Join(",", accounts.Where(a => a.room >= 0 && !a.waiting && a != current).Select(a => a.userid))));
+                string.Join(",", state.accounts.Where(a => a.room >= 0 && !a.waiting && a != current).Select(a => a.userid))));
         }
 
         public void callmoichoi(string userids)
@@ -365,17 +363,17 @@ namespace socketplugin
 
         Account New(Account a)
         {
-            a.userid = accounts.Max(x => x.userid) + 1;
+            a.userid = state.accounts.Max(x => x.userid) + 1;
             a.money = 50000;
             a.jewel = 10;
             a.numspin = 1;
-            accounts.Add(a);
+            state.accounts.Add(a);
             return a;
         }
 
         Account ByName(string username)
         {
-            return accounts.Find(a => a.username != "" && Same(a.username, username));
+            return state.accounts.Find(a => a.username != "" && Same(a.username, username));
         }
 
         static bool Same(string a, string b)
