@@ -178,7 +178,9 @@ public static class Scenes
             {
                 lucky.cueCache.skinies[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
             }
-            // the wheel, its labels and the spin button (the arrow), with the tutorial hint beside it as child 3
+            // the wheel, its labels and the spin button (the arrow, with its collider), with the tutorial hint beside it as child 3
+            GameObject.Destroy(lucky.col.gameObject);
+            lucky.col = lucky.sMuiTen.gameObject.AddComponent<BoxCollider>();
             Into(lucky.mamObject, lucky, "wheelLabel|sVongQuay|sMuiTen");
             lucky.mamObject.transform.GetChild(3).name = "tutorialHint";
             Hide(lucky.blocker);

@@ -36,7 +36,7 @@ public class LuckyBoxTests : GameTest
     static void Spin(int slot)
     {
         typeof(GameServer).GetField("random", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Server, new Slot { at = slot });
-        Tap("PanelPublic_LuckyBox.callStart", "sVongQuay");
+        Tap("PanelPublic_LuckyBox.callStart", "col");
     }
 
     [Fact]
@@ -89,10 +89,20 @@ public class LuckyBoxTests : GameTest
     }
 
     [Fact]
+    public void TutorialSpinHidesTheHintAndKeepsTheGold()
+    {
+        Open();
+        PlayerPrefs.SetInt("TutorialStatus", 0);
+        Spin(0);
+        Assert.False(Box.mamObject.transform.GetChild(3).gameObject.activeSelf);
+        Assert.True(Box.lbMoney.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void NoTurnsLeftOpensTheShop()
     {
         Open("hung02", "hung1234");
-        Tap("PanelPublic_LuckyBox.callStart", "sVongQuay");
+        Tap("PanelPublic_LuckyBox.callStart", "col");
         Assert.Equal(L(DefineLanguage.LuckyBoxCantSpin), Noti);
         Assert.DoesNotContain("callquayluckyboxnhanthuong", Server.Log);
         Frame(1, GlobalVariable.Instance.TIME_WAIT_POPUP);

@@ -96,11 +96,14 @@ public class RankingTests : GameTest
     public void TappingARowShowsThatPlayersDetail()
     {
         Open();
+        Switch("callCaoThu", "320");
         Assert.False(Ranking.panelFriendDetail.activeSelf);
-        Tap("Ranking_PanelPublic.loadUserData", "scrview/table/1");
+        Tap("Ranking_PanelPublic.loadUserData", "scrview/table/0");
         Until(() => Ranking.panelFriendDetail.activeSelf, "detail");
-        Shows("infoAcc/lbName", "Quốc Anh");
-        Shows("infoAcc/lbGold", "350.000");
+        Shows("infoAcc/lbName", "Hùng Bida");
+        Shows("infoAcc/lbGold", "150.000");
+        Shows("infoAcc/lbLevel", "5");
+        Shows("table/0/lbCapdo", "5");
     }
 
     [Fact]
