@@ -151,7 +151,7 @@ public static class Scenes
                 ranking.buttonTop[i].transform.parent = ranking.transform;
             }
             // a player's detail is the info panel's child 1 (after a blank child 0), holding InfoAcc
-            ranking.panelInfo.transform.GetChild(0);
+            Blanks(1, ranking.panelInfo.transform, "Blank");
             ranking.panelFriendDetail.transform.parent = ranking.panelInfo.transform;
             ranking.infoAcc.transform.parent = ranking.panelFriendDetail.transform;
             PanelLanguage_Ranking language = Add<PanelLanguage_Ranking>("PanelLanguage_Ranking");
@@ -183,7 +183,7 @@ public static class Scenes
             lucky.col = lucky.sMuiTen.gameObject.AddComponent<BoxCollider>();
             Into(lucky.mamObject, lucky, "wheelLabel|sVongQuay|sMuiTen");
             lucky.mamObject.transform.GetChild(3).name = "tutorialHint";
-            Hide(lucky.blocker);
+            Hide(lucky.blocker, lucky.panelReward, lucky.panelFlyGold);
             Add<TutorialBida>("TutorialBida");
         });
         Host.RegisterScene("Shop", () =>

@@ -59,6 +59,21 @@ public class LoginTests : GameTest
     }
 
     [Fact]
+    public void HostWithBothAddressesIsConnectedOnce()
+    {
+        ShareNetWork.session.ipaddressipv6 = System.Net.IPAddress.IPv6Loopback;
+        try
+        {
+            string printed = Printed(() => { StartLogin(); Program.Wait(0.5f); });
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(printed, "GameConfig.pathAPI = "));
+        }
+        finally
+        {
+            ShareNetWork.session.ipaddressipv6 = null;
+        }
+    }
+
+    [Fact]
     public void GuestPlaysWithAnAccountMadeForThisDevice()
     {
         PlayAsGuest();

@@ -99,6 +99,20 @@ public class LuckyBoxTests : GameTest
     }
 
     [Fact]
+    public void SpinTheServerRefusesWinsNothing()
+    {
+        Open("hung02", "hung1234");
+        Me.numspin = 1;
+        Spin(6);
+        Frame(2);
+        Assert.Equal("You have no turns left", Noti);
+        Frame(120, 0.1f);
+        Assert.Equal("", Prize);
+        Assert.False(Box.panelReward.activeSelf || Box.blocker.activeSelf);
+        Assert.True(Box.col.enabled);
+    }
+
+    [Fact]
     public void NoTurnsLeftOpensTheShop()
     {
         Open("hung02", "hung1234");

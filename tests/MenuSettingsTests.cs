@@ -294,6 +294,10 @@ public class MenuSettingsTests : GameTest
             if (On(M.dailyRewardBox)) Program.Run("tap MenuGame.closeDialog");
             return On(M.panelDealsInfo);
         }, "deal");
+        // a deal for each of the event's promotions, in their order
+        Assert.Equal("Thư khuyến mãi", M.titleDeals.text);
+        Tap("MenuGame.closeDeals");
+        Until(() => On(M.panelDealsInfo), "next deal");
         Assert.Equal("Nạp vàng x2", M.titleDeals.text);
         Assert.NotNull(M.imgDeals.sprite2D);
         Tap("MenuGame.callGetDeals");

@@ -46,12 +46,25 @@ public class TutorialTests : GameTest
         Assert.Equal(2, t.tableTut.transform.childCount);
         Assert.Equal("o-", Dots(t.TopDot));
         // a changed cached image shows that a new panel reads the cache, not the API
-        string file = Path.Combine(Application.persistentDataPath, "r1=Tutorial=blank.png");
+        string file = Path.Combine(Application.persistentDataPath, "r1=Rule=blank.png");
         byte[] png = File.ReadAllBytes(file);
         png[19] = 9;
         File.WriteAllBytes(file, png);
         Load("MenuGame");
         t = Open("Tutorial", 2);
         Assert.Equal(9, t.tableTut.transform.GetChild(0).GetComponent<UI2DSprite>().sprite2D.texture.width);
+    }
+
+    [Fact]
+    public void TutorialLeftWhileLoadingIsLoadedAgain()
+    {
+        PlayAsGuest();
+        Tap("MenuGame.ButtonTutorial");
+        PanelTutorial t = Find<PanelTutorial>();
+        Until(() => t.tableTut.transform.childCount == 1, "first page");
+        Tap("PanelTutorial.callRules");
+        Until(() => t.tableTut.transform.childCount == 2 && !t.panelLoading.gameObject.activeSelf, "rules");
+        Tap("PanelTutorial.callTutorial");
+        Until(() => t.tableTut.transform.childCount == 3 && !t.panelLoading.gameObject.activeSelf, "all tutorial pages");
     }
 }

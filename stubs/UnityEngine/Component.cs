@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -39,17 +40,23 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
+
+        // Starts the iterator method of that name with its one argument.
+        public Coroutine StartCoroutine(string methodName, object value) => StartCoroutine((IEnumerator)GetType()
+            .GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, new[] { value }), methodName);
+
+        Coroutine StartCoroutine(IEnumerator routine, string methodName)
         {
             if (gameObject != null && !gameObject.activeInHierarchy)
             {
                 Console.Error.WriteLine($"Coroutine couldn't be started because the game object '{name}' is inactive!");
                 return null;
             }
-            return Host.StartRoutine(this, routine);
+            return Host.StartRoutine(this, routine, methodName);
         }
 
-        // Stops the coroutines made by the iterator method of that name.
+        // Stops the coroutines started by that method's name.
         public void StopCoroutine(string methodName) => Host.StopRoutines(this, methodName);
         public void StopAllCoroutines() => Host.StopRoutines(this, null);
 

@@ -246,9 +246,9 @@ namespace UnityEngine
             return result;
         }
 
-        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
+        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string name = null)
         {
-            var c = new Coroutine(owner, routine);
+            var c = new Coroutine(owner, routine, name);
             routines.Add(c);
             c.Step();
             return c;
@@ -304,12 +304,12 @@ namespace UnityEngine
         internal int lastFrame;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        // name: the method's, when started by name (only those stop by name)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
             this.owner = owner;
             this.routine = routine;
-            var type = routine.GetType().Name; // "<Method>d__N" for iterator methods
-            name = type.StartsWith("<") ? type.Substring(1, type.IndexOf('>') - 1) : type;
+            this.name = name;
         }
 
         internal void Step()

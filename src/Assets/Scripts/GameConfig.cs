@@ -1,4 +1,4 @@
 public class GameConfig
 {
-    public static string pathAPI = "http://bida.oblerio.com/";
+    public static string pathAPI = "https://bida.oblerio.com/";
 }

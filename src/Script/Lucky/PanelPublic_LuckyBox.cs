@@ -122,8 +122,9 @@ public class PanelPublic_LuckyBox : MonoBehaviour, luckyboxListener {
 			sVongQuay.GetComponent<Transform> ().localEulerAngles = new Vector3(0, 0, 0);
 			
 			van_toc_quay = 0;
-			isstartspin = true;
-			isendspin=false;
+			initNewSpin();
+			blocker.SetActive(false);
+			updateLabel();
 		}
 	}
 
@@ -630,7 +631,7 @@ public class PanelPublic_LuckyBox : MonoBehaviour, luckyboxListener {
     {
         if (result == null)
         {
-            noti.ShowNotification(DefineLanguage.FBShareSuccess[GlobalVariable.Instance.indexLanguage]);
+            noti.ShowNotification(DefineLanguage.FBShareFail[GlobalVariable.Instance.indexLanguage]);
             return;
         }
 

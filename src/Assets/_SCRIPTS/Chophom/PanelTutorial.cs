@@ -29,7 +29,7 @@ public class PanelTutorial : MonoBehaviour
     private List<SimpleJSON.JSONNode> listDataResult = new List<SimpleJSON.JSONNode>();
 
     int countImage;
-    bool isLoadDone;
+    bool isLoadDoneTut, isLoadDoneRule;
 
     int previousIndex;
 
@@ -77,6 +77,11 @@ public class PanelTutorial : MonoBehaviour
                 listDataResult.Add(tut[i]);
             }
         }
+        if (listDataResult.Count == 0)
+        {
+            panelLoading.StopLoad();
+            return;
+        }
         if (curState == TutState.Tut)
         {
             listDataTut.Add(new Tutorial(listDataResult[0]["id"].Value, listDataResult[0]["image"].Value, listDataResult[0]["active"].AsInt));
@@ -121,7 +126,7 @@ public class PanelTutorial : MonoBehaviour
 
     IEnumerator LoadImage(ArrayList listData, Tutorial tut)
     {
-        string fileName = tut.id + "=Tutorial=" + CommonFunction.GetTextureNameFromUrl(tut.urlImage);
+        string fileName = tut.id + (curState == TutState.Rule ? "=Rule=" : "=Tutorial=") + CommonFunction.GetTextureNameFromUrl(tut.urlImage);
 
         Texture2D texture = CommonFunction.GetImageFromResouce(fileName);
 
@@ -129,25 +134,23 @@ public class PanelTutorial : MonoBehaviour
         {
             WWW image = new WWW(tut.urlImage);
             yield return image;
-            if (image != null)
+            if (image.error == null)
             {
                 tut.imageTexture = image.texture;
-            }
-            string oldFileName = CheckImageTutorialChange(fileName);
-            if (oldFileName != string.Empty)
-            {
-                CommonFunction.DeleteFileFromResource(oldFileName);
-                DeleteFileNameTutorial(oldFileName);
-                AddNewFileNameTutorial(fileName);
-            }
-            else
-            {
-                AddNewFileNameTutorial(fileName);
-            }
+                string oldFileName = CheckImageTutorialChange(fileName);
+                if (oldFileName != string.Empty)
+                {
+                    CommonFunction.DeleteFileFromResource(oldFileName);
+                    DeleteFileNameTutorial(oldFileName);
+                    AddNewFileNameTutorial(fileName);
+                }
+                else
+                {
+                    AddNewFileNameTutorial(fileName);
+                }
 
-            
-            CommonFunction.SaveImageToResource(image.texture, fileName);
-            
+                CommonFunction.SaveImageToResource(image.texture, fileName);
+            }
         }
         else
         {
@@ -156,6 +159,14 @@ public class PanelTutorial : MonoBehaviour
 
         countImage++;
         setDot(countImage);
+
+        if (countImage == listDataResult.Count)
+        {
+            if (curState == TutState.Tut)
+                isLoadDoneTut = true;
+            else
+                isLoadDoneRule = true;
+        }
 
         if (countImage == 1)
         {
@@ -166,7 +177,6 @@ public class PanelTutorial : MonoBehaviour
         }
         else if (countImage == listDataResult.Count)
         {
-            isLoadDone = true;
             displayData(listData);
            
         }      
@@ -193,7 +203,7 @@ public class PanelTutorial : MonoBehaviour
         if (curState == TutState.Tut)
         {
             TitleTut.text = DefineLanguage.TutorialTitle[GlobalVariable.Instance.indexLanguage];
-            if (listDataTut.Count > 0 && isLoadDone)
+            if (listDataTut.Count > 0 && isLoadDoneTut)
             {
                 countImage = listDataTut.Count;
                 setAllDot(countImage);
@@ -202,14 +212,14 @@ public class PanelTutorial : MonoBehaviour
             else
             {
                 listDataTut.Clear();
-                isLoadDone = false;
+                isLoadDoneTut = false;
                 initDataTut();
             }
         }
         else if (curState == TutState.Rule)
         {
             TitleTut.text = DefineLanguage.RuleTitle[GlobalVariable.Instance.indexLanguage];
-            if (listDataRule.Count > 0 && isLoadDone)
+            if (listDataRule.Count > 0 && isLoadDoneRule)
             {
                 countImage = listDataRule.Count;
                 setAllDot(countImage);
@@ -218,7 +228,7 @@ public class PanelTutorial : MonoBehaviour
             else
             {
                 listDataRule.Clear();
-                isLoadDone = false;
+                isLoadDoneRule = false;
                 initDataTut();
             }
         }
@@ -351,7 +361,7 @@ public class PanelTutorial : MonoBehaviour
     void DeleteFileNameTutorial(string fileName)
     {
         string tutGolbal = PlayerPrefs.GetString("TutorialImg");
-        tutGolbal = tutGolbal.Replace(fileName + ":", string.Empty);
+        tutGolbal = (":" + tutGolbal).Replace(":" + fileName + ":", ":").Substring(1);
         PlayerPrefs.SetString("TutorialImg", tutGolbal);
     }
 
@@ -359,7 +369,7 @@ public class PanelTutorial : MonoBehaviour
     {
         string tutGolbal = PlayerPrefs.GetString("TutorialImg");
         print(tutGolbal);
-        if (tutGolbal.IndexOf(fileName) == -1)
+        if ((":" + tutGolbal).IndexOf(":" + fileName + ":") == -1)
         {
             tutGolbal = tutGolbal + fileName + ":";
             PlayerPrefs.SetString("TutorialImg", tutGolbal);
@@ -374,7 +384,7 @@ public class PanelTutorial : MonoBehaviour
 
         if (tutGolbal != string.Empty)
         {
-            int indexString = tutGolbal.IndexOf(arrayStr[0]);
+            int indexString = (":" + tutGolbal).IndexOf(":" + arrayStr[0] + "=" + arrayStr[1] + "=");
             if (indexString != -1)
             {
                 string oldName = string.Empty;

@@ -140,7 +140,7 @@ public class UserAuth : MonoBehaviour, centersendmessageListener, loginListener,
         iscallreadportsucess = false;
         if(ShareNetWork.session.ipaddressipv4 != null)
         {
-            StartCoroutine(readportipv4((port) =>
+            StartCoroutine("readportipv4", (System.Action<string>)((port) =>
             {
 
                 if (!port.Equals(string.Empty))
@@ -157,7 +157,7 @@ public class UserAuth : MonoBehaviour, centersendmessageListener, loginListener,
         }
         if (ShareNetWork.session.ipaddressipv6 != null)
         {
-            StartCoroutine(readportipv6((port) =>
+            StartCoroutine("readportipv6", (System.Action<string>)((port) =>
             {
 
                 if (!port.Equals(string.Empty))
@@ -523,7 +523,7 @@ public class UserAuth : MonoBehaviour, centersendmessageListener, loginListener,
                 account.SetAccountType(AccountType.TYPE1);
                 break;
             case LoginType.GStudio:
-                PlayerPrefs.SetString("LoginTypeAuto", LoginType.GStudio.ToString());
+                PlayerPrefs.SetString("LoginTypeAuto", nameof(LoginType.GStudio));
                 account.SetAccountType(AccountType.TYPE2);
                 break;
             case LoginType.Guest:
@@ -746,7 +746,7 @@ public class UserAuth : MonoBehaviour, centersendmessageListener, loginListener,
     {
         if (result == null)
         {
-            notiMessage.ShowNotification(DefineLanguage.FBShareSuccess[GlobalVariable.Instance.indexLanguage]);
+            notiMessage.ShowNotification(DefineLanguage.FBShareFail[GlobalVariable.Instance.indexLanguage]);
             return;
         }
         if (!string.IsNullOrEmpty(result.Error))

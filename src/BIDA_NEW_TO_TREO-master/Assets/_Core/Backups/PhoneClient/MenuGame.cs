@@ -311,12 +311,16 @@ public class MenuGame : MonoBehaviour, soluongonlineListener, logoutListener, se
             newMail--;
             if (newMail == 0)
             {
+                numMails.text = "";
                 numMails2.text = "";
+                numMails.transform.parent.GetComponent<UISprite>().spriteName = "nut-hom-thu_trong";
                 numMails2.transform.parent.GetComponent<UISprite>().spriteName = "nut-hom-thu_trong";
             }
             else
             {
-                numMails2.text = "" + newMail;
+                numMails.text = "" + Math.Min(newMail, 9);
+                numMails2.text = "" + Math.Min(newMail, 9);
+                numMails.transform.parent.GetComponent<UISprite>().spriteName = "nut-hom-thu";
                 numMails2.transform.parent.GetComponent<UISprite>().spriteName = "nut-hom-thu";
             }
 
@@ -1684,8 +1688,8 @@ public class MenuGame : MonoBehaviour, soluongonlineListener, logoutListener, se
         print(result.Count);
         if (isOnEvent)
         {
-            for (var j = 0; j <= 0; j++)
-                for (var i = 0; i <= 0; i++)
+            for (var j = 0; j < ShareNetWork.player.liquangcao.Count; j++)
+                for (var i = 0; i < result.Count; i++)
                 {
                     var jSON = result[i] as JSONNode;
                     var dealsT = new Deals(jSON["id"].Value, jSON["title"].Value, jSON["image"].Value,
@@ -1795,25 +1799,25 @@ public class MenuGame : MonoBehaviour, soluongonlineListener, logoutListener, se
         {
             var image = new WWW(deals.image);
             yield return image;
-            if (image != null)
+            if (image.error == null)
             {
                 deals.imageTexture = image.texture;
-            }
 
-            //xoa nguon cu
-            var oldFileName = CheckImageDealChange(fileName);
-            if (!string.IsNullOrEmpty(oldFileName))
-            {
-                CommonFunction.DeleteFileFromResource(oldFileName);
-                DeleteFileNameDeal(oldFileName);
-                AddNewFileNameDeal(fileName);
-            }
-            else
-            {
-                AddNewFileNameDeal(fileName);
-            }
+                //xoa nguon cu
+                var oldFileName = CheckImageDealChange(fileName);
+                if (!string.IsNullOrEmpty(oldFileName))
+                {
+                    CommonFunction.DeleteFileFromResource(oldFileName);
+                    DeleteFileNameDeal(oldFileName);
+                    AddNewFileNameDeal(fileName);
+                }
+                else
+                {
+                    AddNewFileNameDeal(fileName);
+                }
 
-            CommonFunction.SaveImageToResource(image.texture, fileName);
+                CommonFunction.SaveImageToResource(image.texture, fileName);
+            }
         }
         else
         {
@@ -1893,7 +1897,7 @@ public class MenuGame : MonoBehaviour, soluongonlineListener, logoutListener, se
     private void DeleteFileNameDeal(string fileName)
     {
         var dealsImg = PlayerPrefs.GetString("DealImg");
-        dealsImg = dealsImg.Replace(fileName + ":", string.Empty);
+        dealsImg = (":" + dealsImg).Replace(":" + fileName + ":", ":").Substring(1);
         PlayerPrefs.SetString("DealImg", dealsImg);
     }
 
@@ -1901,7 +1905,7 @@ public class MenuGame : MonoBehaviour, soluongonlineListener, logoutListener, se
     {
         var dealsImg = PlayerPrefs.GetString("DealImg");
         print(dealsImg);
-        if (dealsImg.IndexOf(fileName) == -1)
+        if ((":" + dealsImg).IndexOf(":" + fileName + ":") == -1)
         {
             dealsImg += fileName + ":";
             PlayerPrefs.SetString("DealImg", dealsImg);
@@ -1914,7 +1918,7 @@ public class MenuGame : MonoBehaviour, soluongonlineListener, logoutListener, se
         var dealsImg = PlayerPrefs.GetString("DealImg");
         if (dealsImg != string.Empty)
         {
-            var index = dealsImg.IndexOf(fileNames[0]);
+            var index = (":" + dealsImg).IndexOf(":" + fileNames[0] + "=");
             if (index != -1)
             {
                 var oldFileName = string.Empty;

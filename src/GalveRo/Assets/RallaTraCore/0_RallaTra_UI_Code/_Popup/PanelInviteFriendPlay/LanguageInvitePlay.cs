@@ -24,8 +24,8 @@ public class LanguageInvitePlay : MonoBehaviour {
     {
         labelUserName.text = DefineLanguage.FriendAccName[indexLanguage];
         labelGold.text = DefineLanguage.FriendTotalMoney[indexLanguage];
-        labelLevel.text = DefineLanguage.FriendRank[indexLanguage];
-        labelRank.text = DefineLanguage.FriendLevel[indexLanguage];
+        labelLevel.text = DefineLanguage.FriendLevel[indexLanguage];
+        labelRank.text = DefineLanguage.FriendRank[indexLanguage];
         labelSlected.text = DefineLanguage.FriendSelected[indexLanguage];
         labelButtonInvite.text = DefineLanguage.FriendInviteLower[indexLanguage];
         labelSelectAll.text = DefineLanguage.FriendSelectedAll[indexLanguage];
